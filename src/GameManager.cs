@@ -65,6 +65,7 @@ public class GameManager : MonoBehaviour
     public bool OpenURL(string URL)
     {
         sequenceName = URL;
+        fromnetwork = true;
         SceneManager.LoadScene("Player4DS");
 
         return true;

@@ -81,13 +81,13 @@ public class InformationManager : MonoBehaviour {
             Framecount.text = Plugin.SequenceNbOfFrames.ToString() + " frames";
             SequenceLength.text = Mathf.Floor(hours).ToString() + "h " + minutes.ToString() + "m " + seconds.ToString() + "s " + miliseconds.ToString() + "ms";
 
-            Filesize.text = (Math.Round((double)(float.Parse(getFilesizestring()) / 1000000), 0)).ToString() + " MByte";
             Framerate.text = (Math.Round(Plugin.Framerate, 2)).ToString() + " FPS";
 
             // An unreadable file or a size string that fails to parse shows "unavailable" instead
             // of rates.
             try
             {
+                Filesize.text = (Math.Round((double)(float.Parse(getFilesizestring()) / 1000000), 0)).ToString() + " MByte";
                 float MB_F = float.Parse(getFilesizestring()) / (Plugin.SequenceNbOfFrames) / 1000000;
                 Bitrate_F.text = (Math.Round(MB_F, 2)).ToString() + " MByte / f";
                 Bitrate_S.text = (Math.Round(MB_F * Plugin.Framerate, 2)).ToString() + " MByte / s";

@@ -31,7 +31,7 @@ namespace unity4dv
         public int SequenceNbOfFrames { get; private set; }
         public float Framerate { get; private set; }
         public int TextureSize { get; private set; }
-        public string TextureEncoding { get; private set; }
+        public string TextureEncoding { get; private set; } = "";
         public int NbVertices { get; private set; }
         public int NbTriangles { get; private set; }
         public bool HasVertexColor { get; private set; }
@@ -92,7 +92,7 @@ namespace unity4dv
             IsInitialized = IsPlaying = HasVertexColor = modelShown = false;
             CurrentFrame = SequenceNbOfFrames = TextureSize = NbVertices = NbTriangles = 0;
             Framerate = position = 0;
-            TextureEncoding = null;
+            TextureEncoding = "";
         }
 
         public void Play(bool play) => IsPlaying = play && IsInitialized;

@@ -68,6 +68,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -219,6 +220,8 @@ namespace UnityEngine
         static bool building;
         internal static string pendingScene;
         public static int frameCount { get; private set; }
+        /// <summary>True when the last frame ended by loading a scene, whose Start is still to come.</summary>
+        public static bool sceneLoaded { get; private set; }
         internal static float time;
 
         /// <summary>Every object not yet destroyed, active or not, in the order made.</summary>
@@ -247,12 +250,8 @@ namespace UnityEngine
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy) coroutines.Remove(c);
                 else if (c.frame != frameCount && time >= c.resumeAt) Step(c);
             Input.EndFrame();
-            if (pendingScene != null) Load();
-        }
-
-        public static void Frames(int count)
-        {
-            for (int i = 0; i < count; i++) Frame();
+            sceneLoaded = pendingScene != null;
+            if (sceneLoaded) Load();
         }
 
         /// <summary>What the player does on exit: OnApplicationQuit to every behaviour.</summary>

@@ -471,20 +471,20 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    /// <summary>Reads the file at a path or file:// address in the background.</summary>
+    /// <summary>Reads the file at a path or file:// address at once, so that runs repeat.</summary>
     public class WWW
     {
         readonly string path;
-        readonly System.Threading.Tasks.Task<byte[]> load;
+        public readonly byte[] bytes;
 
         public WWW(string url)
         {
             path = url.StartsWith("file://") ? url.Substring(7) : url;
-            load = File.ReadAllBytesAsync(path);
+            bytes = File.ReadAllBytes(path);
         }
 
-        public bool isDone => load.IsCompleted;
-        public AudioClip GetAudioClip() => new AudioClip { name = Path.GetFileNameWithoutExtension(path) };
+        public bool isDone => bytes != null;
+        public AudioClip GetAudioClip() => new AudioClip { name = Path.GetFileName(path) };
     }
 
     namespace Playables

@@ -46,14 +46,16 @@ namespace unity4dv
             var text = SourceType == SOURCE_TYPE.Network ? Fetch(SequenceName) : ReadLocal();
             var values = (text ?? "").Split('\n').Select(l => l.Split('=', 2)).Where(p => p.Length == 2)
                 .GroupBy(p => p[0].Trim()).ToDictionary(g => g.Key, g => g.First()[1].Trim());
-            if (!values.TryGetValue("SequenceNbOfFrames", out var frames) || !int.TryParse(frames, out var nbFrames) || nbFrames <= 0
-                || !values.TryGetValue("Framerate", out var rate) || !float.TryParse(rate, NumberStyles.Float, CultureInfo.InvariantCulture, out var framerate) || framerate <= 0)
+            int Int(string name) => values.TryGetValue(name, out var v) && int.TryParse(v, out var n) ? n : 0;
+            int nbFrames = Int("SequenceNbOfFrames");
+            if (nbFrames <= 0 || !values.TryGetValue("Framerate", out var rate)
+                || !float.TryParse(rate, NumberStyles.Float, CultureInfo.InvariantCulture, out var framerate) || framerate <= 0)
                 return;
             SequenceNbOfFrames = nbFrames;
             Framerate = framerate;
-            NbVertices = values.TryGetValue("NbVertices", out var v) && int.TryParse(v, out var nv) ? nv : 0;
-            NbTriangles = values.TryGetValue("NbTriangles", out var t) && int.TryParse(t, out var nt) ? nt : 0;
-            TextureSize = values.TryGetValue("TextureSize", out var s) && int.TryParse(s, out var ns) ? ns : 0;
+            NbVertices = Int("NbVertices");
+            NbTriangles = Int("NbTriangles");
+            TextureSize = Int("TextureSize");
             TextureEncoding = values.TryGetValue("TextureEncoding", out var e) ? e : "";
             HasVertexColor = values.TryGetValue("HasVertexColor", out var c) && bool.TryParse(c, out var hc) && hc;
             IsInitialized = true;

@@ -219,7 +219,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static bool building;
         internal static string pendingScene;
-        public static int frameCount { get; private set; }
+        static int frameCount;
         /// <summary>True when the last frame ended by loading a scene, whose Start is still to come.</summary>
         public static bool sceneLoaded { get; private set; }
         internal static float time;
@@ -273,7 +273,7 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Live() =>
             objects.ToArray().Where(go => go.activeInHierarchy).SelectMany(go => go.components.ToArray())
-                .OfType<MonoBehaviour>().Where(b => b && b.enabled && b.awake && b.gameObject.activeInHierarchy);
+                .OfType<MonoBehaviour>().Where(b => b && b.enabled && b.awake);
 
         internal static void Wake(GameObject go)
         {

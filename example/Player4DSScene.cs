@@ -44,6 +44,9 @@ public static class Player4DSScene
         return slider;
     }
 
+    /// <summary>An asset, as in Unity: one for the whole run, kept across scene loads.</summary>
+    static readonly PostProcessProfile profile = new PostProcessProfile { settings = { new ColorGrading() } };
+
     public static void Build()
     {
         new GameObject("GameManager").AddComponent<GameManager>();
@@ -60,9 +63,6 @@ public static class Player4DSScene
         camera.transform.SetParent(rig.transform);
         camera.transform.localPosition = new Vector3(0, 1, -3);
         camera.AddComponent<TrackballPhysic>()._target = target.transform;
-
-        var profile = new PostProcessProfile();
-        profile.settings.Add(new ColorGrading());
 
         // Sprites that the theme swaps, in parallel arrays.
         Sprite playDay = Sprite("playDay"), playNight = Sprite("playNight"), pauseDay = Sprite("pauseDay"), pauseNight = Sprite("pauseNight");
@@ -114,11 +114,13 @@ public static class Player4DSScene
         time._winScreenSprite = Sprite("winScreen");
         time._fullScreenButton = (RectTransform)Icon("_fullScreenButton", time._fullScreenSprite).transform;
         time._settingsPanel = (RectTransform)Ui("_settingsPanel", null, false).transform;
-        time._texturedToggle = (RectTransform)Ui<Toggle>("_texturedToggle", time._settingsPanel).transform;
-        time._texturedToggle.GetComponent<Toggle>().isOn = true;
-        time._texturedToggle.GetComponent<Toggle>().onValueChanged.AddListener(_ => time.OnToggleTexturedClicked());
-        time._shadedToggled = (RectTransform)Ui<Toggle>("_shadedToggled", time._settingsPanel).transform;
-        time._shadedToggled.GetComponent<Toggle>().onValueChanged.AddListener(_ => time.OnToggleShadedClicked());
+        var textured = Ui<Toggle>("_texturedToggle", time._settingsPanel);
+        var shaded = Ui<Toggle>("_shadedToggled", time._settingsPanel);
+        (time._texturedToggle, time._shadedToggled) = ((RectTransform)textured.transform, (RectTransform)shaded.transform);
+        textured.isOn = true;
+        // One group of radio toggles: turning one on turns the other off and calls its own handler.
+        textured.onValueChanged.AddListener(on => { if (on) { shaded.isOn = false; time.OnToggleTexturedClicked(); } });
+        shaded.onValueChanged.AddListener(on => { if (on) { textured.isOn = false; time.OnToggleShadedClicked(); } });
         time._materialSequenceShaded = Material("Sequence/Shaded");
         time._volumePanel = (RectTransform)Ui("_volumePanel", null, false).transform;
         Slider("volumeSlider", 1, _ => time.OnSliderVolumeChanged(), time._volumePanel);
@@ -201,7 +203,7 @@ public static class Player4DSScene
         Slider("Slider_Temperature", 0, grading.onTemperaturechange);
         Slider("Slider_Hueshift", 0, grading.onHuechange);
         Slider("Slider_Saturation", 0, grading.onSaturationchange);
-        Slider("Slider_Contrast", 1, grading.onContrastchange);
+        Slider("Slider_Contrast", 0, grading.onContrastchange);
         Slider("Slider_Red", 100, grading.onRedchange);
         Slider("Slider_Green", 100, grading.onGreenchange);
         Slider("Slider_Blue", 100, grading.onBluechange);

@@ -7,6 +7,7 @@ using System.Text;
 using unity4dv;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -60,7 +61,9 @@ public static class Program
                 if (target.GetComponent<Slider>() is Slider slider) slider.value = Number(value);
                 else if (target.GetComponent<InputField>() is InputField field) field.text = value;
                 else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(value);
-                else throw new ArgumentException(words[1] + " has no slider, field or toggle");
+                else if (target.GetComponent<FlexibleColorPicker>() is FlexibleColorPicker picker)
+                    picker.color = new Color(Number(words[2]), Number(words[3]), Number(words[4]), 1);
+                else throw new ArgumentException(words[1] + " has no slider, field, toggle or colour picker");
                 break;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1], true)); break;
             case "mouse":
@@ -73,6 +76,15 @@ public static class Program
                 Input.SetAxis("Mouse Y", Number(words[2]));
                 break;
             case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(words[1])); break;
+            case "touch":
+                for (int i = 1; i + 3 < words.Length; i += 4)
+                    Input.AddTouch(new Touch
+                    {
+                        phase = TouchPhase.Moved, deltaTime = Time.deltaTime,
+                        position = new Vector2(Number(words[i]), Number(words[i + 1])),
+                        deltaPosition = new Vector2(Number(words[i + 2]), Number(words[i + 3])),
+                    });
+                break;
             case "frames": return int.Parse(words[1]);
             case "show": Console.Write(Show(Object(words[1]))); break;
             default: throw new ArgumentException("unknown command " + words[0]);
@@ -119,6 +131,10 @@ public static class Program
                 Renderer r => "enabled " + r.enabled + ", shader " + r.sharedMaterial?.shader?.name
                     + string.Concat(r.sharedMaterial?.values.Select(v => ", " + v.Key + " " + v.Value) ?? Enumerable.Empty<string>()),
                 Plugin4DS p => "frame " + p.CurrentFrame + " of " + p.SequenceNbOfFrames + (p.IsPlaying ? ", playing" : ", paused"),
+                PostProcessManager p => Grading((ColorGrading)p.Postprocessprofile.settings[0]),
+                LightingManager => "skybox " + RenderSettings.skybox?.name
+                    + string.Concat(RenderSettings.skybox?.values.Select(v => ", " + v.Key + " " + v.Value) ?? Enumerable.Empty<string>())
+                    + ", ambient " + RenderSettings.ambientLight,
                 Animator a => "enabled " + a.enabled + ", graph " + (a.playableGraph.IsPlaying() ? "playing" : "stopped"),
                 AudioSource a => "clip " + a.clip?.name,
                 FlexibleColorPicker f => f.color.ToString(),
@@ -130,4 +146,9 @@ public static class Program
         }
         return s.ToString();
     }
+
+    static string Grading(ColorGrading g) => string.Join(", ",
+        "filter " + g.colorFilter.value, "temperature " + g.temperature.value, "hue shift " + g.hueShift.value,
+        "saturation " + g.saturation.value, "contrast " + g.contrast.value, "red " + g.mixerRedOutRedIn.value,
+        "green " + g.mixerGreenOutGreenIn.value, "blue " + g.mixerBlueOutBlueIn.value);
 }

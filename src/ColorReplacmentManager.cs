@@ -292,9 +292,7 @@ public class ColorReplacmentManager : MonoBehaviour
 
     public void onspecularchange(Slider slider)
     {
-        // The property name here starts with a capital S, unlike "_specularIntensity" in
-        // ColorReplacementmanager2, so the two scripts write different shader properties.
-        mesh4ds.GetComponent<Renderer>().sharedMaterial.SetFloat("_SpecularIntensity", slider.value);
+        mesh4ds.GetComponent<Renderer>().sharedMaterial.SetFloat("_specularIntensity", slider.value);
     }
 
     // Update is called once per frame

@@ -306,7 +306,7 @@ public class PlayerManager : MonoBehaviour {
     {
         _colorGrading = (ColorGrading)Postprocessprofile.settings[0];
         _colorGrading.colorFilter.Override(new Color(1, 1, 1));
-        _colorGrading.contrast.Override(1);
+        _colorGrading.contrast.Override(0);
         _colorGrading.mixerRedOutRedIn.Override(100);
         _colorGrading.mixerGreenOutGreenIn.Override(100);
         _colorGrading.mixerBlueOutBlueIn.Override(100);
@@ -331,8 +331,7 @@ public class PlayerManager : MonoBehaviour {
         color.a = 0f;
         smallImage.color = color;
 
-        // Steps of 0.05 give about 20 frames; float drift means the last alpha is near, not
-        // exactly, zero, so the small button never quite reaches full opacity.
+        // Steps of 0.05 give about 20 frames; the small button is set fully opaque afterwards.
         for (float alpha = 1f; alpha > 0; alpha -= 0.05f)
         {
             color = bigImage.color;
@@ -351,6 +350,9 @@ public class PlayerManager : MonoBehaviour {
             // follows the frame rate.
             yield return new WaitForSeconds(.005f);
         }
+        color = smallImage.color;
+        color.a = 1f;
+        smallImage.color = color;
 
         menuFileLoad.gameObject.SetActive(false);
         panelObstructFileLoad.gameObject.SetActive(false);

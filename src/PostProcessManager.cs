@@ -41,7 +41,6 @@ public class PostProcessManager : MonoBehaviour
         _colorGrading.colorFilter.Override(new Color(1, 1, 1));
         _colorGrading.hueShift.Override(0);
         _colorGrading.saturation.Override(0);
-        // Sets contrast to 0 here, while PlayerManager.resetCameraColor sets it to 1.
         _colorGrading.contrast.Override(0);
         _colorGrading.mixerRedOutRedIn.Override(100);
         _colorGrading.mixerGreenOutGreenIn.Override(100);

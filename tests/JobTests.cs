@@ -36,7 +36,6 @@ public class JobTests : Player
     public void OpeningA4dsShowsAndPlaysItWithTheSoundBesideIt()
     {
         File.WriteAllBytes(Path.Combine(dir, "take.wav"), new byte[64]);
-        Grading.contrast.Override(3);
         Open("take.4ds");
         Frames(10);
         Assert.Equal("take.4ds", Get<Text>("sequenceLabel").text);
@@ -46,7 +45,6 @@ public class JobTests : Player
         Assert.True(Get<Renderer>("fdvsequence4DS").enabled);
         Assert.True(Get<Button>("SoundButton").interactable);
         Assert.Equal("take.wav", Get<AudioSource>("sourceAudio").clip.name);
-        Assert.Equal(1, Grading.contrast.value);
         Assert.Equal(dir, PlayerPrefs.GetString("sequencepath"));
     }
 
@@ -108,6 +106,7 @@ public class JobTests : Player
         Assert.True(Get("menuFileLoad").activeSelf);
         Frames(25);
         Assert.False(Get("menuFileLoad").activeSelf);
+        Assert.Equal(1, Get<Image>("buttonFileLoad").color.a);
         Assert.False(Get<Animator>("menuFileLoad").enabled);
         Assert.True(Get("menuFileLoad").transform.Find("Image").GetComponent<Image>().color.a < 0.06f);
         Assert.True(Get<Image>("buttonFileLoad").color.a > 0.9f);
@@ -225,12 +224,14 @@ public class JobTests : Player
         var textured = SequenceMaterial;
         Get<Toggle>("_shadedToggled").isOn = true;
         Assert.Equal("Sequence/Shaded", SequenceMaterial.shader.name);
-        Get<Toggle>("_texturedToggle").isOn = false;
+        Assert.False(Get<Toggle>("_texturedToggle").isOn);
+        Get<Toggle>("_texturedToggle").isOn = true;
         Assert.Same(textured, SequenceMaterial);
+        Assert.False(Get<Toggle>("_shadedToggled").isOn);
     }
 
     [Fact]
-    public void TheRigSpinsUntilTheFirstClickThenADragOrbitsAndStopAnimStopsTheAnimator()
+    public void TheRigSpinsUntilTheFirstClickThenATouchOrbitsAndStopAnimStopsTheAnimator()
     {
         var rig = Get("_cameraParent").transform;
         float spun = rig.localEulerAngles.y;
@@ -241,8 +242,7 @@ public class JobTests : Player
         spun = rig.localEulerAngles.y;
         var camera = Get("_mainCamera").transform;
         var before = camera.localPosition;
-        Input.HoldMouseButton();
-        Input.SetAxis("Mouse X", 0.01f);
+        Program.Run(new[] { "touch", "700", "300", "40", "0" });
         Frames();
         Assert.Equal(spun, rig.localEulerAngles.y);
         Assert.True(Vector3.Distance(before, camera.localPosition) > 0.05f);
@@ -388,7 +388,7 @@ public class JobTests : Player
         Assert.Equal("ColorReplace/Specular", SequenceMaterial.shader.name);
         Assert.True(!Get("Slider_Metallic").activeSelf && Get("Slider_Specular").activeSelf && Get("Button_SpecularColor").activeSelf);
         Set("Slider_Specular", 0.7f);
-        Assert.Equal(0.7f, SequenceMaterial.GetFloat("_SpecularIntensity"));
+        Assert.Equal(0.7f, SequenceMaterial.GetFloat("_specularIntensity"));
         setups.Toggleshader();
         Assert.Equal("ColorReplace/Lit", SequenceMaterial.shader.name);
         Assert.True(Get("Colorpane").activeSelf && !Get("Controlpane").activeSelf);
@@ -431,6 +431,8 @@ public class JobTests : Player
         Assert.True(g.hueShift.overrideState);
         Assert.Equal("42", Get<Text>("T_Red").text);
 
+        Open("take.4ds");
+        Assert.Equal(new[] { 42f, 0, 100 }, new[] { g.temperature, g.contrast, g.mixerRedOutRedIn }.Select(p => p.value));
         EngineLoop.Quit();
         Assert.Equal(new[] { 0f, 0, 0, 0, 100, 100, 100 }, new[] { g.temperature, g.hueShift, g.saturation, g.contrast, g.mixerRedOutRedIn, g.mixerGreenOutGreenIn, g.mixerBlueOutBlueIn }.Select(p => p.value));
         Assert.Equal(Color.white, g.colorFilter.value);

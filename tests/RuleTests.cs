@@ -93,7 +93,7 @@ public class RuleTests : Player
         Input.SetAxis("Mouse ScrollWheel", 10);
         Frames();
         Assert.Equal(5, Vector3.Distance(camera.localPosition, target.localPosition), 3);
-        Input.SetAxis("Mouse ScrollWheel", -10);
+        Program.Run(new[] { "touch", "600", "300", "-20", "0", "700", "300", "20", "0" });
         Frames();
         Assert.Equal(0.5f, Vector3.Distance(camera.localPosition, target.localPosition), 3);
 

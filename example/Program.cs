@@ -128,12 +128,10 @@ public static class Program
                 Button b => "interactable " + b.interactable,
                 InputField f => "\"" + f.text + "\"",
                 Light l => "intensity " + l.intensity.ToString(CultureInfo.InvariantCulture) + ", enabled " + l.enabled,
-                Renderer r => "enabled " + r.enabled + ", shader " + r.sharedMaterial?.shader?.name
-                    + string.Concat(r.sharedMaterial?.values.Select(v => ", " + v.Key + " " + v.Value) ?? Enumerable.Empty<string>()),
+                Renderer r => "enabled " + r.enabled + ", shader " + r.sharedMaterial?.shader?.name + Values(r.sharedMaterial),
                 Plugin4DS p => "frame " + p.CurrentFrame + " of " + p.SequenceNbOfFrames + (p.IsPlaying ? ", playing" : ", paused"),
                 PostProcessManager p => Grading((ColorGrading)p.Postprocessprofile.settings[0]),
-                LightingManager => "skybox " + RenderSettings.skybox?.name
-                    + string.Concat(RenderSettings.skybox?.values.Select(v => ", " + v.Key + " " + v.Value) ?? Enumerable.Empty<string>())
+                LightingManager => "skybox " + RenderSettings.skybox?.name + Values(RenderSettings.skybox)
                     + ", ambient " + RenderSettings.ambientLight,
                 Animator a => "enabled " + a.enabled + ", graph " + (a.playableGraph.IsPlaying() ? "playing" : "stopped"),
                 AudioSource a => "clip " + a.clip?.name,
@@ -146,6 +144,9 @@ public static class Program
         }
         return s.ToString();
     }
+
+    static string Values(Material m) =>
+        string.Concat(m?.values.Select(v => ", " + v.Key + " " + v.Value) ?? Enumerable.Empty<string>());
 
     static string Grading(ColorGrading g) => string.Join(", ",
         "filter " + g.colorFilter.value, "temperature " + g.temperature.value, "hue shift " + g.hueShift.value,

@@ -106,10 +106,9 @@ public class JobTests : Player
         Assert.True(Get("menuFileLoad").activeSelf);
         Frames(25);
         Assert.False(Get("menuFileLoad").activeSelf);
-        Assert.Equal(1, Get<Image>("buttonFileLoad").color.a);
         Assert.False(Get<Animator>("menuFileLoad").enabled);
         Assert.True(Get("menuFileLoad").transform.Find("Image").GetComponent<Image>().color.a < 0.06f);
-        Assert.True(Get<Image>("buttonFileLoad").color.a > 0.9f);
+        Assert.Equal(1, Get<Image>("buttonFileLoad").color.a);
     }
 
     [Fact]

@@ -35,7 +35,7 @@ public class LightingManager : MonoBehaviour
     public RelightSpotlight[] relightSources = new RelightSpotlight[1];
     public BasicSpotlight[]  basicLightSources = new BasicSpotlight[1];
 
-    Transform _buffer;
+    Pose _buffer;
     Transform _bufferSW;
     Transform _bufferSE;
     Transform _bufferN;
@@ -69,7 +69,7 @@ public class LightingManager : MonoBehaviour
             RenderSettings.skybox.SetColor("_SkyTint", new Color(0.62f, 0.78f, 0.32f, 1f));
         }  
 
-        _buffer = PivotRelightSpotlight.transform;
+        _buffer = new Pose(PivotRelightSpotlight.transform.position, PivotRelightSpotlight.transform.rotation);
         _bufferSW = PivotSoutWestRelight.transform;
         _bufferSE = PivotSoutEastRelight.transform;
         _bufferN = PivotNorthRelight.transform;
@@ -220,7 +220,7 @@ public class LightingManager : MonoBehaviour
         {
             if(_bufferflag == false)
             {
-                _buffer = PivotRelightSpotlight.gameObject.transform;
+                _buffer = new Pose(PivotRelightSpotlight.transform.position, PivotRelightSpotlight.transform.rotation);
                 _bufferSW = PivotSoutWestRelight.gameObject.transform;
                 _bufferSE = PivotSoutEastRelight.gameObject.transform;
                 _bufferN = PivotNorthRelight.gameObject.transform;

@@ -179,12 +179,13 @@ public class PlayerManager : MonoBehaviour {
     /// </summary>
     IEnumerator LoadAudioClip(string pathname)
     {
-        WWW www = new WWW(pathname);
+        WWW www = new WWW("file://" + pathname);
         while (!www.isDone)
         {
             yield return null;
         }
         sourceAudio.clip = www.GetAudioClip();
+        www.Dispose();
     }
 
     /// <summary>

@@ -128,15 +128,15 @@ public class TimelineManager : MonoBehaviour
 		float currentTime = currentFrame / frameRate;
 		if (_displayTime)
 		{
-			// Pads to two digits before the separator, e.g. 1.5 shows as "01:50" where the decimal
-			// separator is a comma; "F" gives two decimals.
+			// Pads to two digits before the separator, e.g. 1.5 shows as "01:50": "F" gives two
+			// decimals, and the culture's decimal separator becomes a colon.
 			if (currentTime < 10)
 			{
-				_timeText.text = "0" + currentTime.ToString("F").Replace(",", ":");
+				_timeText.text = "0" + currentTime.ToString("F").Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ":");
 			}
 			else
 			{
-				_timeText.text = currentTime.ToString("F").Replace(",", ":");
+				_timeText.text = currentTime.ToString("F").Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ":");
 			}
 		}
 		else

@@ -38,7 +38,7 @@ public class TrackballPhysic : MonoBehaviour
 	{
 
 		// Get camera Angles
-		_camAngle = transform.localEulerAngles;
+		_camAngle = new Vector2(transform.localEulerAngles.y, transform.localEulerAngles.x);
 
 		// Get the distance between the camera and the target
 		_camDistance = Vector3.Distance(_target.transform.localPosition,transform.localPosition);
@@ -96,6 +96,7 @@ public class TrackballPhysic : MonoBehaviour
                 Touch touch1 = Input.GetTouch(1);                                                       // Get the touch event1
 
                 _curDist = Vector2.Distance(touch0.position, touch1.position);                          // Get current distance between touches0 and 1
+                _lastDist = Vector2.Distance(touch0.position - touch0.deltaPosition, touch1.position - touch1.deltaPosition); // Distance one frame earlier
                 // Spreading fingers give a negative speed, which shortens the distance, i.e. zooms
                 // in.
                 if (_curDist > _lastDist)                                                               // If the finger are moving away
@@ -109,8 +110,8 @@ public class TrackballPhysic : MonoBehaviour
                 if(touch0.deltaTime ==0)                                                                    // If no traveling between fingers
                     return;
 				_vz*= _camDistance/touch0.deltaTime;
-				// Last distance updates only after a zoom is applied, so equal distances or zero
-				// delta time exit early without it.
+				// Each frame also takes it again from the touches' deltas, so a new pinch never
+				// compares with the distance where an earlier one ended.
 				_lastDist = _curDist;
 			}
 		}

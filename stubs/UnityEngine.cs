@@ -471,20 +471,25 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    /// <summary>Reads the file at a path or file:// address at once, so that runs repeat.</summary>
-    public class WWW
+    /// <summary>
+    /// Reads the file at a file:// address at once, so that runs repeat. An address without a
+    /// scheme, such as a plain path, is no URL: it loads nothing, and gives no clip.
+    /// </summary>
+    public class WWW : IDisposable
     {
         readonly string path;
         public readonly byte[] bytes;
 
         public WWW(string url)
         {
-            path = url.StartsWith("file://") ? url.Substring(7) : url;
+            if (!url.StartsWith("file://")) return;
+            path = url.Substring(7);
             bytes = File.ReadAllBytes(path);
         }
 
-        public bool isDone => bytes != null;
-        public AudioClip GetAudioClip() => new AudioClip { name = Path.GetFileName(path) };
+        public bool isDone => true;
+        public AudioClip GetAudioClip() => bytes == null ? null : new AudioClip { name = Path.GetFileName(path) };
+        public void Dispose() { }
     }
 
     namespace Playables

@@ -58,6 +58,13 @@ namespace UnityEngine
         public int height { get; set; }
     }
 
+    public struct Pose
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+        public Pose(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
+    }
+
     public struct Touch
     {
         public TouchPhase phase { get; set; }

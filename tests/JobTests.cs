@@ -147,11 +147,11 @@ public class JobTests : Player
         time.PlayPause();
         Plugin.GotoFrame(45);
         Frames();
-        Assert.Equal("01.50", Get<Text>("_timeTextUI").text);
+        Assert.Equal("01:50", Get<Text>("_timeTextUI").text);
         Assert.Equal(7.5f, Get<ProgressBar.ProgressBarBehaviour>("_timelineUI").Value, 3);
         Plugin.GotoFrame(330);
         Frames();
-        Assert.Equal("11.00", Get<Text>("_timeTextUI").text);
+        Assert.Equal("11:00", Get<Text>("_timeTextUI").text);
         time.OnPointerClickOnTimecode();
         Frames();
         Assert.Equal("00330", Get<Text>("_timeTextUI").text);
@@ -249,6 +249,14 @@ public class JobTests : Player
 
         Get<TrackballPhysic>("_mainCamera").StopAnim();
         Assert.False(Get<Animator>("_mainCamera").enabled);
+
+        EngineLoop.RegisterScene("Tilted", () => { Player4DSScene.Build(); Get("_mainCamera").transform.localEulerAngles = new Vector3(20, 0, 0); });
+        SceneManager.LoadScene("Tilted");
+        Frames();
+        Input.HoldMouseButton();
+        Frames(2);
+        var tilted = Get("_mainCamera").transform.localEulerAngles;
+        Assert.Equal((20f, 0f), (MathF.Round(tilted.x, 3), MathF.Round(tilted.y, 3)));
     }
 
     [Fact]

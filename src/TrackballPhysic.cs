@@ -110,9 +110,6 @@ public class TrackballPhysic : MonoBehaviour
                 if(touch0.deltaTime ==0)                                                                    // If no traveling between fingers
                     return;
 				_vz*= _camDistance/touch0.deltaTime;
-				// Each frame also takes it again from the touches' deltas, so a new pinch never
-				// compares with the distance where an earlier one ended.
-				_lastDist = _curDist;
 			}
 		}
 
